@@ -158,6 +158,9 @@ public class movement:MonoBehaviour {
 					// persists across scene loads, so the loading buttons reset it to 1.
 					Time.timeScale = 0;
 					btnresume.SetActive(true);
+					btnmenu.SetActive(true);
+					btnexit.SetActive(true);
+					btnrestart.SetActive(true);
 				}
 				if (hit.collider.gameObject == btnmenu){
 					Application.LoadLevel("menu");
@@ -171,6 +174,7 @@ public class movement:MonoBehaviour {
 					btnexit.SetActive(false);
 					btnmenu.SetActive(false);
 					btnresume.SetActive(false);
+					btnrestart.SetActive(false);
 				}
 				if (hit.collider.gameObject == btnexit){	
 					Time.timeScale = 1;
