@@ -62,7 +62,7 @@ public static class Loop {
 	public static List<GameObject> objs = new();
 	internal static List<Invoke> invokes = new();
 	internal static List<(GameObject g, float t)> dying = new();
-	static HashSet<(GameObject, GameObject)> contacts = new();
+	static HashSet<(MonoBehaviour, GameObject)> contacts = new();
 	public static void Clear() { objs.Clear(); invokes.Clear(); }
 	internal static List<GameObject> Live() => objs.Where(g => g.activeSelf).ToList();
 	internal static bool Overlap(Vector3 p, Vector3 q, Vector3 s) => M.Abs(p.x - q.x) * 2 < s.x && M.Abs(p.y - q.y) * 2 < s.y;
@@ -82,8 +82,8 @@ public static class Loop {
 			if (ca != null) foreach (var o in Live()) {
 				var co = o.GetComponent<Collider2D>();
 				if (o == a || co == null) continue;
-				if (!Overlap(a.transform.position, o.transform.position, (Vector3)ca.size + co.size)) contacts.Remove((a, o));
-				else if (contacts.Add((a, o))) {
+				if (!Overlap(a.transform.position, o.transform.position, (Vector3)ca.size + co.size)) contacts.Remove((b, o));
+				else if (contacts.Add((b, o))) {
 					if (ca.isTrigger || co.isTrigger) b.Send("OnTriggerEnter2D", co);
 					else b.Send("OnCollisionEnter2D", new Collision2D { gameObject = o });
 				}
