@@ -244,28 +244,28 @@ public class movement:MonoBehaviour {
 	void dd(){
 		// Obstacles spawn ahead of the boat: enemy 20 to 30, stone 40 to 60, wood at 80, with
 		// stone and wood sharing x.
-		float spanpos = Random.Range (-1.8f, 1.6f);
-		float spanpos2 = Random.Range (20f, 30f);
+		float enemyx = Random.Range (-1.8f, 1.6f);
+		float enemydist = Random.Range (20f, 30f);
 		
-		float spanpos3 = Random.Range(-1.8f,1.6f);
-		float spanpos4 = Random.Range(40f,60f);
+		float stonex = Random.Range(-1.8f,1.6f);
+		float stonedist = Random.Range(40f,60f);
 		
-		Instantiate(enemyBoat,new Vector3(spanpos,car.transform.position.y+spanpos2,0),Quaternion.identity);
-		Instantiate(stone,new Vector3(spanpos3,car.transform.position.y+spanpos4,0),Quaternion.identity);
-		Instantiate(wood,new Vector3(spanpos3,car.transform.position.y+80,0),Quaternion.identity);
+		Instantiate(enemyBoat,new Vector3(enemyx,car.transform.position.y+enemydist,0),Quaternion.identity);
+		Instantiate(stone,new Vector3(stonex,car.transform.position.y+stonedist,0),Quaternion.identity);
+		Instantiate(wood,new Vector3(stonex,car.transform.position.y+80,0),Quaternion.identity);
 		print(score);
 	}
 	
 	void cboatinten()
 	{
-		float spayhpos1 = Random.Range(10f,20f);
-		float spanpos5 = Random.Range(20f,25f);
+		float coindist = Random.Range(10f,20f);
+		float stardist = Random.Range(20f,25f);
 		
-		float spanpos6 = Random.Range(-1.8f,1.6f);
+		float coinx = Random.Range(-1.8f,1.6f);
 		
 		// Coin and star share x; coin 10 to 20 ahead, star 20 to 25.
-		Instantiate(coin,new Vector3(spanpos6,car.transform.position.y+spayhpos1,0),Quaternion.identity);
-		Instantiate(star,new Vector3(spanpos6,car.transform.position.y+spanpos5,0),Quaternion.identity);
+		Instantiate(coin,new Vector3(coinx,car.transform.position.y+coindist,0),Quaternion.identity);
+		Instantiate(star,new Vector3(coinx,car.transform.position.y+stardist,0),Quaternion.identity);
 	}
 	
 	void destroy_level(){
