@@ -12,7 +12,6 @@ public class movement:MonoBehaviour {
 	public GameObject coin;
 	public GameObject star;
 	public GameObject level_name;
-	private GameObject objdest;
 	public float speed = 1.5f;
 	float pref2pos;
 	float pref2pos2;
@@ -235,7 +234,7 @@ public class movement:MonoBehaviour {
 		// Spawns the next road piece each time the boat passes trgtpos. Triggers step by 15 but
 		// pieces are placed 21.6 apart: 0 at 0, 15 at 21.6, 30 at 43.2.
 		if(carpos == trgtpos || carpos>=trgtpos){
-			objdest = Instantiate(road, new Vector2(0,creatpos), Quaternion.identity )as GameObject;
+			Instantiate(road, new Vector2(0,creatpos), Quaternion.identity );
 			trgtpos += 15;
 			creatpos+=21.6f;
 		}
